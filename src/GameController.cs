@@ -247,6 +247,7 @@ public class GameController : MonoBehaviour
         GravityChanger.instance.ResetGravity();
 
         player.transform.position = defaultPlayerPosition;
+        HeyZapControl.onShowVideoAd();
     }
 
     public void PlayGameOverWindowAnim()

@@ -23,7 +23,7 @@ public class GravityChanger : MonoBehaviour
 	{
 		if (GameController.instance.CanSpawn)
 		{
-			if(playerController.State==GravityPlayerScript.PlayerState.Landed)
+			if(playerController.State==GravityPlayerScript.PlayerState.Grounded)
 			{
 				_ChangeGravity();
 				IsGravityChanged = true;

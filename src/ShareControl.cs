@@ -80,6 +80,6 @@ public class ShareControl : MonoBehaviour
             }
         }
 
-        IsShare = false;
+        GetComponent<ShareAndroid>().Share(path);
     }
 }
