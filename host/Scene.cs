@@ -200,17 +200,18 @@ public class Scene
             new LocalizedImage { language = SystemLanguage.Chinese, sprite = new Sprite { name = "Title (Chinese)" } },
         };
 
-        // The hero carousel: four cells 30 apart, cell 0 holding the free hero.
+        // The hero carousel: four cells 30 apart, cell 0 holding the free hero and centred.
         var heroView = Child("Heroes", mainMenu);
         var scrollRect = Add<ScrollRect>(heroView);
         scrollRect.content = (RectTransform)Child("Content", heroView).transform;
+        scrollRect.content.localPosition = new Vector3(-30, 0);
         for (int i = 0; i < 4; i++)
         {
             int id = i;
             var sprite = new Sprite { name = "Hero" + i };
             heroes.heroes.Add(new Hero { id = i, sprite = sprite, cost = (uint)(20 * i), isBlocked = i > 0 });
             var cell = Btn("Hero" + i, scrollRect.content.gameObject, () => heroes.SelectHero(id));
-            cell.transform.localPosition = new Vector3(30 * i, 0);
+            cell.transform.localPosition = new Vector3(30 * i + 30, 0);
             var image = cell.GetComponent<Image>();
             if (i == 0) image.sprite = sprite;
             heroes.cells.Add(new HeroCell { cell = image, id = i, heroId = 0, isFree = i > 0 });
