@@ -68,7 +68,6 @@ public class Scene
         // The interface.
         canvas = new GameObject("Canvas", typeof(RectTransform));
         canvas.SetActive(false);
-        Add<Canvas>(canvas);
         mainMenu = Panel("MainMenu", true);
         var menu = Add<MainMenuScript>(mainMenu);
         gameWindow = Panel("GameWindow", false);
@@ -401,8 +400,8 @@ public class Scene
                 }
                 foreach (var message in enter ? new[] { "OnCollisionEnter2D", "OnCollisionStay2D" } : new[] { "OnCollisionExit2D" })
                 {
-                    a.SendMessage(message, new Collision2D { gameObject = b, collider = cb, contacts = new[] { new ContactPoint2D { point = point } } });
-                    b.SendMessage(message, new Collision2D { gameObject = a, collider = ca, contacts = new[] { new ContactPoint2D { point = point } } });
+                    a.SendMessage(message, new Collision2D { gameObject = b, contacts = new[] { new ContactPoint2D { point = point } } });
+                    b.SendMessage(message, new Collision2D { gameObject = a, contacts = new[] { new ContactPoint2D { point = point } } });
                 }
             }
     }

@@ -95,7 +95,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; set; }
-        public Collider2D collider { get; set; }
         public ContactPoint2D[] contacts { get; set; }
     }
 

@@ -62,7 +62,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static float time => (float)now;
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }

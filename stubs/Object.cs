@@ -81,10 +81,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
     public class Transform : Component
@@ -93,7 +91,7 @@ namespace UnityEngine
         Transform up;
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
-        public Transform parent { get => up; set => SetParent(value); }
+        public Transform parent => up;
         public void SetParent(Transform p) { up?.children.Remove(this); up = p; p?.children.Add(this); }
         public Vector3 lossyScale => up == null ? localScale : Vector3.Scale(up.lossyScale, localScale);
         public Vector3 position
