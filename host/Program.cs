@@ -15,7 +15,7 @@ while (!quit)
     {
         scene.Run(line);
     }
-    catch (ArgumentException e)
+    catch (Exception e) when (e is ArgumentException || e is FormatException)
     {
         Console.WriteLine(e.Message);
     }
