@@ -61,10 +61,6 @@ public class Scene
         var revivePlatform = Piece("Revive Platform", null, 0, -4.4f, 5, 0.5f, false, "Platform");
         tutorial = Block("Tutorial", false);
 
-        foreach (var world in new[] { "Beginning", "Forest", "Desert", "Night" })
-            for (int k = 0; k < 3; k++)
-                Resources.Register(world + "/" + k, Block(world + "/" + k, true));
-
         // The interface.
         canvas = new GameObject("Canvas", typeof(RectTransform));
         canvas.SetActive(false);
@@ -127,6 +123,7 @@ public class Scene
             new WorldSettings { world = World.Desert, backgroundParticleColor = new Color(1, 0.8f, 0.4f) },
             new WorldSettings { world = World.Night, backgroundParticleColor = new Color(0.2f, 0.2f, 0.6f) },
         };
+        // The first entry is a world's: SerializedFiles also takes the Beginning blocks' count from it.
         level.realBlockCount = new List<RealBlockCount>
         {
             new RealBlockCount { world = "Forest", count = 3 },
@@ -134,6 +131,9 @@ public class Scene
             new RealBlockCount { world = "Desert", count = 3 },
             new RealBlockCount { world = "Night", count = 3 },
         };
+        foreach (var settings in level.worldSettings)
+            for (int k = 0; k < 3; k++)
+                Resources.Register(settings.world + "/" + k, Block(settings.world + "/" + k, true));
 
         game = Add<GameController>(managers);
         game.androidLink = "https://example.com/android";
