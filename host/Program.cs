@@ -5,7 +5,7 @@ using UnityEngine;
 var scene = new Scene();
 bool quit = false;
 Application.quitting += () => quit = true;
-Console.WriteLine("Commands: click NAME, touch NAME [OTHER], leave NAME [OTHER], drag DX, wait SECONDS, show, quit");
+Console.WriteLine("Commands: click NAME, touch NAME [OTHER], leave NAME [OTHER], send NAME METHOD, drag DX, wait SECONDS, show, quit");
 while (!quit)
 {
     Console.Write("> ");

@@ -358,6 +358,7 @@ public class Scene
             case "click": Click(words[1]); break;
             case "touch": Contact(words[1], words.Length > 2 ? words[2] : "Player", true); break;
             case "leave": Contact(words[1], words.Length > 2 ? words[2] : "Player", false); break;
+            case "send": Send(words[1], words.Length > 2 ? words[2] : throw new ArgumentException("send needs a method")); break;
             case "drag": Drag(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "wait":
                 for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / 0.02f); i > 0; i--) Engine.Frame();
@@ -406,6 +407,11 @@ public class Scene
             }
     }
 
+    /// <summary>Calls a public method by name on the active object of that name, as an animation or inspector event does.</summary>
+    static void Send(string name, string method) =>
+        (Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
+            ?? throw new ArgumentException("no active object is named " + name)).SendMessage(method);
+
     void Drag(float dx)
     {
         carousel.OnBeginDrag(new PointerEventData());
@@ -426,6 +432,7 @@ public class Scene
         var sprite = player.GetComponent<SpriteRenderer>().sprite;
         s.AppendLine($"Player: {(player.activeSelf ? "active" : "inactive")}  x: {player.transform.position.x:0.00}  state: {ps.State}  speed: {ps.Speed:0.00}  sprite: {(sprite ? sprite.name : "none")}");
         s.AppendLine($"Gravity: {Physics2D.gravity.y:0.00}  TimeScale: {Time.timeScale}  Muted: {sounds.bounce.mute}");
+        s.AppendLine("Title: " + mainMenu.transform.Find("Title").GetComponent<Image>().sprite.name);
         s.AppendLine("Blocks: " + string.Join(", ", Object.FindObjectsOfType<MovePlatformParent>().Select(m => m.transform.parent)
             .Where(t => t.name.Contains('/')).Select(t => $"{t.name.Replace("(Clone)", "")} at x {t.position.x:0}")));
         return s.ToString();

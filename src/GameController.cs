@@ -226,9 +226,9 @@ public class GameController : MonoBehaviour
         // no score save.
         if ( !TutorialController.instance.tutorialStarted )
         {
-            Pause1();
-
             ScoreCounter.instance.SaveScore();
+
+            Pause1();
         }
         else {
             TutorialController.instance.DeadReset();
@@ -574,7 +574,6 @@ public class GameController : MonoBehaviour
         {
             player.SetActive(false);
             DesStting.SetActive(true);
-            CheckCOINS();
 
 
             //---记录死亡次数---
@@ -582,6 +581,7 @@ public class GameController : MonoBehaviour
             int totalNumber = count + 1;
             //---写入
             PlayerPrefs.SetInt("DieCount", totalNumber);
+            CheckCOINS();
 
             // The pop-up ad plays on every tenth death except the tenth itself, so the 20th and
             // 30th deaths qualify and the 10th does not. It also needs a best score of 55 or less.

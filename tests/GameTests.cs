@@ -138,7 +138,7 @@ public class GameTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(1, PlayerPrefs.GetInt("DieCount"));
         Assert.Equal(1, PlayerPrefs.GetInt("BestScore"));
-        Assert.Contains("upload score", Printed());
+        Assert.Contains("upload score 1", Printed());
         Assert.Contains("Revive buttons: ReviveCoins shown greyed, ReviveVideo shown, VideoCoins hidden", scene.Show());
     }
 
@@ -156,8 +156,8 @@ public class GameTests
     [InlineData(1, 0, 5, "ReviveCoins shown greyed, ReviveVideo shown, VideoCoins hidden")]
     [InlineData(1, 0, 40, "ReviveCoins shown, ReviveVideo shown, VideoCoins hidden")]
     [InlineData(1, 10, 40, "ReviveCoins hidden, ReviveVideo hidden, VideoCoins shown")]
-    [InlineData(0, 0, 40, "ReviveCoins hidden, ReviveVideo hidden, VideoCoins hidden", 5)]
-    [InlineData(0, 0, 40, "ReviveCoins hidden, ReviveVideo hidden, VideoCoins shown", 6)]
+    [InlineData(0, 0, 40, "ReviveCoins hidden, ReviveVideo hidden, VideoCoins hidden", 6)]
+    [InlineData(0, 0, 40, "ReviveCoins hidden, ReviveVideo hidden, VideoCoins shown", 5)]
     public void ReviveButtonsFollowCheckCoins(int reviveSwitch, int best, int coins, string buttons, int deaths = 0)
     {
         PlayerPrefs.SetInt("BestScore", best);
@@ -262,8 +262,7 @@ public class GameTests
         Assert.Contains("promotion", Printed());
         Run("click Play", "wait 0.1", "touch \"Death Trigger\"", "click ReviveHome", "wait 1.1");
         Assert.True(scene.mainMenu.activeSelf && !scene.revive.activeSelf);
-        scene.shake.ShakeCamera();
-        Run("click Play", "wait 1.1");
+        Run("send \"Main Camera\" ShakeCamera", "click Play", "wait 1.1");
         Run("click GameOverHome", "wait 1.1");
         Assert.True(scene.mainMenu.activeSelf && !scene.gameOver.activeSelf);
         Assert.DoesNotContain("promotion", Printed());
@@ -404,7 +403,7 @@ public class GameTests
         try
         {
             Started();
-            Assert.Equal(title, scene.mainMenu.transform.Find("Title").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Contains("Title: " + title, scene.Show());
             Assert.StartsWith(text, scene.game.GetComponent<StringInternationalizerScript>().getString()
                 .Replace("[GAME]", "Gravity Runner").Replace("[SCORE]", "0"));
         }
@@ -416,8 +415,7 @@ public class GameTests
 
     void OpenGameOver()
     {
-        scene.shake.ShakeCamera();
-        Run("wait 1.1");
+        Run("send \"Main Camera\" ShakeCamera", "wait 1.1");
     }
 
     [Fact]
@@ -454,7 +452,7 @@ public class GameTests
         UnityHelper.onGroupLayerButton();
         Assert.False(noAds.activeSelf);
         Assert.Equal(-200, scene.buttons["Mute"].transform.localPosition.x);
-        scene.game.ExcludeNoAds();
+        Run("send Managers ExcludeNoAds");
         Assert.False(scene.buttons["GameOverNoAds"].gameObject.activeSelf);
         Assert.Equal(-180, scene.buttons["Share"].transform.localPosition.x);
         PlayerPrefs.SetString("com.daddy.RemoveAd_6", "open");
@@ -494,16 +492,15 @@ public class GameTests
     {
         scene = new Scene();
         var image = scene.splash.GetComponent<UnityEngine.UI.Image>();
-        scene.splash.GetComponent<TweenAlpha>().Tween();
+        Run("send Splash Tween");
         Assert.True(image.enabled);
         Assert.Equal(0f, image.color.a);
         Assert.Contains("Screen Splash Sound", Printed());
-        scene.splash.GetComponent<TweenAlpha>().TweenRestart();
+        Run("send Splash TweenRestart");
         Assert.False(image.enabled);
-        var panel = scene.mainMenu.GetComponent<AnimationRevertScript>();
-        panel.Appear();
+        Run("send MainMenu Appear");
         Assert.True(scene.mainMenu.GetComponent<Animator>().GetBool("Active"));
-        panel.Disappear();
+        Run("send MainMenu Disappear");
         Assert.False(scene.mainMenu.GetComponent<Animator>().GetBool("Active"));
     }
 }
