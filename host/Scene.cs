@@ -123,11 +123,10 @@ public class Scene
             new WorldSettings { world = World.Desert, backgroundParticleColor = new Color(1, 0.8f, 0.4f) },
             new WorldSettings { world = World.Night, backgroundParticleColor = new Color(0.2f, 0.2f, 0.6f) },
         };
-        // The first entry is a world's: SerializedFiles also takes the Beginning blocks' count from it.
         level.realBlockCount = new List<RealBlockCount>
         {
+            new RealBlockCount { world = "Beginning", count = 3 },
             new RealBlockCount { world = "Forest", count = 3 },
-            new RealBlockCount { world = "Beginning", count = 0 },
             new RealBlockCount { world = "Desert", count = 3 },
             new RealBlockCount { world = "Night", count = 3 },
         };

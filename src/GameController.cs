@@ -216,7 +216,7 @@ public class GameController : MonoBehaviour
         else
         {
             pauseView.GetComponent<AnimationRevertScript>().Disappear();
-            yield return new WaitForSeconds(0.15f);
+            yield return new WaitForSecondsRealtime(0.15f);
             pauseView.SetActive(false);
         }
     }
@@ -616,9 +616,9 @@ public class GameController : MonoBehaviour
 
 			DesStting.GetComponent<AnimationRevertScript>().Disappear();
 			// The panel's disappear animation gets 0.1 s before the panel is turned off. This
-			// timer uses scaled time, and the timeScale left at 0 by Pause1 is not reset until the
-			// Update countdown ends.
-			yield return new WaitForSeconds(0.1f);
+			// timer uses real time, because the timeScale left at 0 by Pause1 is not reset until
+			// the Update countdown ends.
+			yield return new WaitForSecondsRealtime(0.1f);
 			DesStting.SetActive(false);
         }
     }

@@ -22,8 +22,8 @@ public class GravityBoxScript : MonoBehaviour
     /// <param name="other">Other.</param>
     public void OnTriggerEnter2D(Collider2D other)
     {
-        // Only objects whose name differs from "Trampoline" count here.
-        if (other.gameObject.name.CompareTo("Trampoline") != 0)
+        // Only objects named "Trampoline" count here.
+        if (other.gameObject.name.CompareTo("Trampoline") == 0)
         {
             // The first qualifying contact is only remembered; the scale is restored from the
             // second one on, until gravity changes again.

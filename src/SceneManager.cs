@@ -32,8 +32,8 @@ public class SceneManager : MonoBehaviour
         instance = this;
 
         // Assets are cached here so that LoadBlocks and SpawnScene index the dictionary rather
-        // than calling Resources.Load during play. A duplicated world in worldSettings would add
-        // the same key twice and throw.
+        // than calling Resources.Load during play. A duplicated Beginning world in worldSettings
+        // would add its first blocks twice and throw.
         SerializedFiles();
     }
 
@@ -58,7 +58,7 @@ public class SceneManager : MonoBehaviour
             for (int j = 0; j < blockCount; j++)
             {
                 var name = worldSettings[c].world + "/" + j;
-                cachedAssets.Add(name, Resources.Load<GameObject>(name));
+                cachedAssets[name] = Resources.Load<GameObject>(name);
             }
         }
     }

@@ -75,9 +75,8 @@ public class ScrollControl : MonoBehaviour, IBeginDragHandler, IEndDragHandler
                 }
                 else
                 {
-                    // A free cell in the center selects the last non-free cell instead. The loop
-                    // stops before index 0, so cell 0 is never used as the fallback.
-                    for (int j = heroController.cells.Count - 1; j > 0; j--)
+                    // A free cell in the center selects the last non-free cell instead.
+                    for (int j = heroController.cells.Count - 1; j >= 0; j--)
                     {
                         if (!heroController.cells[j].isFree)
                         {

@@ -4,16 +4,16 @@ using UnityEngine;
 
 public class ShareAndroid : MonoBehaviour
 {
-    public void Share(string path)
+    public void Share(string path, string text)
     {
-        StartCoroutine(ShareCoroutine(path));
+        StartCoroutine(ShareCoroutine(path, text));
     }
     
     /// <summary>
     /// Polls every frame until the screenshot file exists, because the capture writes it
     /// asynchronously. If the file never appears, this runs forever.
     /// </summary>
-    private IEnumerator ShareCoroutine(string path)
+    private IEnumerator ShareCoroutine(string path, string text)
     {
         while (true)
         {
@@ -25,18 +25,19 @@ public class ShareAndroid : MonoBehaviour
             }
         }
 
-        ShareTextWithImage(path);
+        ShareTextWithImage(path, text);
         // Clears the shared flag so ShareControl.OnShare can start another share.
         ShareControl.IsShare = false;
     }
     
-    private void ShareTextWithImage(string path)
+    private void ShareTextWithImage(string path, string text)
     {
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
         intentObject.Call<AndroidJavaObject>("setType", "image/*");
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), text);
 
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaClass fileClass = new AndroidJavaClass("java.io.File");

@@ -80,6 +80,6 @@ public class ShareControl : MonoBehaviour
             }
         }
 
-        GetComponent<ShareAndroid>().Share(path);
+        GetComponent<ShareAndroid>().Share(path, text);
     }
 }

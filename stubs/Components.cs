@@ -136,6 +136,14 @@ namespace UnityEngine
         public float alpha = 1;
     }
 
+    /// <summary>What a UI graphic draws with; CrossFadeColor fades its alpha.</summary>
+    public class CanvasRenderer
+    {
+        float alpha = 1;
+        public void SetAlpha(float a) => alpha = a;
+        public float GetAlpha() => alpha;
+    }
+
     /// <summary>Android's Java bridge: each call prints itself.</summary>
     public class AndroidJavaObject
     {
@@ -156,7 +164,7 @@ namespace UnityEngine
         public T Call<T>(string method, params object[] a)
         {
             Print(method, a);
-            calls[method] = a;
+            calls[method == "putExtra" ? (string)a[0] : method] = a;
             if (method == "exists" && className == "java.io.File") return (T)(object)File.Exists((string)args[0]);
             return this is T self ? self : default;
         }
@@ -165,7 +173,7 @@ namespace UnityEngine
         {
             Print(method, a);
             if (method == "startActivity" && a[0] is AndroidJavaObject intent)
-                Console.WriteLine($"Android: startActivity action={intent.Arg("setAction", 0)} type={intent.Arg("setType", 0)} stream={intent.Arg("putExtra", 1)}");
+                Console.WriteLine($"Android: startActivity action={intent.Arg("setAction", 0)} type={intent.Arg("setType", 0)} stream={intent.Arg("EXTRA_STREAM", 1)} text={intent.Arg("EXTRA_TEXT", 1)}");
         }
     }
 

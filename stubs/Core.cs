@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double now;
+        internal static double now, realNow;
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }

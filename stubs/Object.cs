@@ -165,10 +165,12 @@ namespace UnityEngine
             if (!routine.MoveNext()) { done = true; return; }
             wait = routine.Current;
             if (wait is WaitForSeconds w) until = Time.now + w.seconds;
+            if (wait is WaitForSecondsRealtime r) until = Time.realNow + r.seconds;
         }
         internal bool Ready(bool endOfFrame) => !done && (wait is WaitForEndOfFrame
             ? endOfFrame
-            : !endOfFrame && frame < Time.frameCount && (!(wait is WaitForSeconds) || Time.now >= until - 1e-6));
+            : !endOfFrame && frame < Time.frameCount && (!(wait is WaitForSeconds) || Time.now >= until - 1e-6)
+                && (!(wait is WaitForSecondsRealtime) || Time.realNow >= until - 1e-6));
     }
 
     public class YieldInstruction { }
@@ -176,6 +178,11 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
@@ -202,6 +209,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = 0.02f * Time.timeScale;
             Time.now += Time.deltaTime;
+            Time.realNow += 0.02;
             var all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(m => m.awake).ToList();
             foreach (var m in all.Where(m => !m.started).ToList())
                 if (m.isActiveAndEnabled) { m.started = true; Call(m, "Start"); }

@@ -9,8 +9,14 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        /// <summary>Sets the target colour at once.</summary>
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
+        public CanvasRenderer canvasRenderer { get; } = new CanvasRenderer();
+        /// <summary>Prints the fade of the renderer's alpha, from where it stands, and ends it at once.</summary>
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
+        {
+            float from = canvasRenderer.GetAlpha(), to = useAlpha ? targetColor.a : from;
+            Console.WriteLine($"UI: {name} fades from alpha {from} to {to} in {duration} s");
+            canvasRenderer.SetAlpha(to);
+        }
     }
 
     public class Image : Graphic

@@ -82,7 +82,7 @@ public class GameTests
     {
         Started();
         Run("touch SceneTrigger");
-        Assert.Contains("Forest/", scene.Show());
+        Assert.Matches("Beginning/\\d at x 20", scene.Show());
         Run("wait 10.5", "touch SceneTrigger");
         Assert.Matches("Forest/\\d at x 40", scene.Show());
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "End");
@@ -122,9 +122,9 @@ public class GameTests
         var box = Array.Find(UnityEngine.Object.FindObjectsOfType<Rigidbody2D>(), b => b.name == "GravityBox");
         Assert.Equal(0.67f, box.gravityScale);
         Assert.Equal(15f, box.velocity.y);
-        Run("touch Platform GravityBox");
+        Run("touch Platform GravityBox", "touch Platform GravityBox");
         Assert.Equal(0.67f, box.gravityScale);
-        Run("touch Platform GravityBox");
+        Run("touch Trampoline GravityBox");
         Assert.Equal(1f, box.gravityScale);
     }
 
@@ -425,7 +425,7 @@ public class GameTests
         OpenGameOver();
         Run("click Share", "wait 0.1");
         var printed = Printed();
-        Assert.Matches("startActivity action=ACTION_SEND type=image/\\* stream=android.net.Uri\\(java.io.File\\(.*persistent/screen-.*\\.png\\)\\)", printed);
+        Assert.Matches("startActivity action=ACTION_SEND type=image/\\* stream=android.net.Uri\\(java.io.File\\(.*persistent/screen-.*\\.png\\)\\) text=My best score in Gravity Runner is 0! iOS: https://example.com/ios Android: https://example.com/android", printed);
         Assert.False(ShareControl.IsShare);
         Run("click ShareScore");
         Assert.Contains("share best score 0", Printed());
@@ -492,10 +492,11 @@ public class GameTests
     {
         scene = new Scene();
         var image = scene.splash.GetComponent<UnityEngine.UI.Image>();
-        Run("send Splash Tween");
+        Run("send Splash Tween", "send Splash Tween");
         Assert.True(image.enabled);
-        Assert.Equal(0f, image.color.a);
-        Assert.Contains("Screen Splash Sound", Printed());
+        var printed = Printed();
+        Assert.Contains("Screen Splash Sound", printed);
+        Assert.Equal(2, printed.Split("Splash fades from alpha 1 to 0").Length - 1);
         Run("send Splash TweenRestart");
         Assert.False(image.enabled);
         Run("send MainMenu Appear");
