@@ -34,7 +34,7 @@ public class Scene
         GameController.OnOpenGameOverWindow = null;
         HeyZapControl.onShowVideoAd = null;
         GameController.count = 0;
-        GameController.isEndTurorial = 0;
+        GameController.isEndTutorial = 0;
         ShareControl.IsShare = false;
 
         player = Root("Player");

@@ -71,7 +71,7 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// 记录
     /// </summary>
-    private float curParkTime = 1f;
+    private float countdownTime = 1f;
 
     public GameObject Game;
 
@@ -89,7 +89,7 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// 判断是否结束新手教程
     /// </summary>
-    public static int isEndTurorial = 0;
+    public static int isEndTutorial = 0;
 
     /// <summary>
     /// 减速开关
@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
     private int _gold;
 
     private bool _resurrectionSwitch = true;
-    private bool _VdioAdresurrectionSwitch = true;
+    private bool _videoAdResurrectionSwitch = true;
 
     public Texture2D iconShare;
 
@@ -421,15 +421,15 @@ public class GameController : MonoBehaviour
 
 
         // The promotion runs at most once, 1 s after the first menu return, because DelayCoroutine
-        // sets count to 1. It is skipped when isEndTurorial is non-zero, and that flag resets on
+        // sets count to 1. It is skipped when isEndTutorial is non-zero, and that flag resets on
         // every call.
-        if (count == 0 && isEndTurorial == 0)
+        if (count == 0 && isEndTutorial == 0)
         {
             Debug.Log("==============================================..................");
             StartCoroutine(DelayCoroutine());
 
         }
-        isEndTurorial = 0;
+        isEndTutorial = 0;
     }
 
 
@@ -469,7 +469,7 @@ public class GameController : MonoBehaviour
         // or closes it.
         if (PlayerPrefs.GetString("GuideSwitch") != "false")
         {
-            if (int.Parse(ScoreCounter.instance.BestScore.ToString()) >= 35)
+            if (ScoreCounter.instance.BestScore >= 35)
             {
                 GuidePauseOpen();
             }
@@ -508,7 +508,7 @@ public class GameController : MonoBehaviour
         }
     }
 
-    IEnumerator Wait15Setconds()
+    IEnumerator Wait15Seconds()
     {
         yield return new WaitForSeconds(15f);
         SceneManager.instance.mayPlatformsMove = true;
@@ -542,7 +542,7 @@ public class GameController : MonoBehaviour
         player.SetActive(true);
     }
 
-    private void OpenGameOverWindow11()
+    private void ShowGameOverWindow()
     {
         SetActiveObj(pauseButton, false);
         SetActiveObj(score, false);
@@ -558,17 +558,17 @@ public class GameController : MonoBehaviour
         {
             Time.timeScale = 0f;
         }
-        StartCoroutine(OpenGameOverWindow111(true));
+        StartCoroutine(ToggleReviveView(true));
     }
 
     public void Pause11()
     {
         //---视频复活之后不允许再次复活---
         PlayerPrefs.SetInt("ResurrectionSwitch", 0);
-        StartCoroutine(OpenGameOverWindow111(false));
+        StartCoroutine(ToggleReviveView(false));
     }
 
-    IEnumerator OpenGameOverWindow111(bool show)
+    IEnumerator ToggleReviveView(bool show)
     {
         if (show)
         {
@@ -589,7 +589,7 @@ public class GameController : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("DieCount") % 10 == 0)
                 {
-                    if (int.Parse(ScoreCounter.instance.BestScore.ToString()) <= 55)
+                    if (ScoreCounter.instance.BestScore <= 55)
                     {
                         UnityHelper.Unity_PopAD();
                     }
@@ -627,18 +627,18 @@ public class GameController : MonoBehaviour
     {
         if (TimeSwitch)
         {
-            curParkTime += 0.03f;
+            countdownTime += 0.03f;
             // Each frame adds 0.03 with no delta time, so the countdown runs on frame rate, not on
             // the clock. At 60 fps the label shows 3, 2, 1 for about 0.55 s each (33 frames per
             // step).
-            Timing.text = (4-Math.Floor(curParkTime)).ToString();
-            // LastTime is 4, so the countdown ends when curParkTime reaches 4.0, about 100 frames
+            Timing.text = (LastTime - Math.Floor(countdownTime)).ToString();
+            // LastTime is 4, so the countdown ends when countdownTime reaches 4.0, about 100 frames
             // from the reset value of 1. Only here is Time.timeScale set back to 1 after a revive,
-            // and curParkTime goes back to 1 for the next one.
-            if(Math.Floor(curParkTime) == LastTime)
+            // and countdownTime goes back to 1 for the next one.
+            if(Math.Floor(countdownTime) == LastTime)
             {
                 TimeSwitch = false;
-                curParkTime = 1;
+                countdownTime = 1;
                 Timing.text = string.Empty;
                 Time.timeScale = 1f;
             }
@@ -653,7 +653,7 @@ public class GameController : MonoBehaviour
         // plays.
         if (Tag == 0)
         {
-            if (_VdioAdresurrectionSwitch)
+            if (_videoAdResurrectionSwitch)
             {
                 UnityHelper.Unity_GetVideoAD();
                 UnityHelper.Unity_PlayVideoAD(Tag);
@@ -667,11 +667,11 @@ public class GameController : MonoBehaviour
 
     public void CheckCOINS() {
 
-        int count = int.Parse(ScoreCounter.instance.Coins.ToString());
+        uint count = ScoreCounter.instance.Coins;
         
         // Revive is offered only when this run's score is at least floor(90% of the best score).
         // With a best of 40 the cut-off is 36; with a best of 0 every score passes.
-        if (int.Parse(ScoreCounter.instance.Score.ToString()) >= Math.Floor(int.Parse(ScoreCounter.instance.BestScore.ToString()) * 0.9f ))
+        if (ScoreCounter.instance.Score >= Math.Floor(ScoreCounter.instance.BestScore * 0.9f))
         {
             // The key is set to 1 on each return to the main menu and to 0 by Pause11 after a
             // revive, so only one revive is allowed per run. Before the first menu return the key
@@ -682,7 +682,7 @@ public class GameController : MonoBehaviour
                 _resurrectionSwitch = true;
 
                 VdioAdResurrectionWind.gameObject.SetActive(true);
-                _VdioAdresurrectionSwitch = true;
+                _videoAdResurrectionSwitch = true;
 
                 if (count < 30)
                 {
@@ -704,13 +704,13 @@ public class GameController : MonoBehaviour
                 if (PlayerPrefs.GetInt("ResurrectionSwitch") == 0)
                 {
                     VdioAdResurrectionWind.material = NoColor;
-                    _VdioAdresurrectionSwitch = false;
+                    _videoAdResurrectionSwitch = false;
                     SeeVidoImg.gameObject.SetActive(false);
                 }
                 else
                 {
                     VdioAdResurrectionWind.material = null;
-                    _VdioAdresurrectionSwitch = true;
+                    _videoAdResurrectionSwitch = true;
                     SeeVidoImg.gameObject.SetActive(false);
                 }
         
@@ -742,7 +742,7 @@ public class GameController : MonoBehaviour
             _resurrectionSwitch = false;
 
             VdioAdResurrectionWind.gameObject.SetActive(false);
-            _VdioAdresurrectionSwitch = false;
+            _videoAdResurrectionSwitch = false;
             SeeVidoImg.gameObject.SetActive(true);
         }
     }
@@ -832,7 +832,7 @@ public class GameController : MonoBehaviour
         PlayerPrefs.SetInt("COINS", coins);
 
         // PlayerPrefs and ScoreCounter both hold the coin count, so they are updated together.
-        ScoreCounter.instance.Coins = uint.Parse(coins.ToString());
+        ScoreCounter.instance.Coins = (uint)coins;
         ScoreCounter.instance.coinsLabel.text = coins.ToString();
         SoundController.instance.PlayCoin();
 
@@ -854,7 +854,7 @@ public class GameController : MonoBehaviour
 
                 PlayerPrefs.SetInt("COINS", coins);
 
-                ScoreCounter.instance.Coins = uint.Parse(coins.ToString());
+                ScoreCounter.instance.Coins = (uint)coins;
                 ScoreCounter.instance.coinsLabel.text = coins.ToString();
 
                 Pause11();

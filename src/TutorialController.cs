@@ -64,7 +64,7 @@ public class TutorialController : MonoBehaviour
         PlayerPrefs.SetInt("TutorialEnded", 1);
         tutorialLevel.SetActive(false);
         tutorialOkButton.SetActive(false);
-        GameController.isEndTurorial = 1;
+        GameController.isEndTutorial = 1;
         GameController.instance.BackToMainMenu(null);
     }
 }
