@@ -21,12 +21,12 @@ public class Hero
 	public Sprite sprite;
 	public uint cost;
 	public bool isBlocked = true;
-	public void SetupHero(SpriteRenderer player, HeroCell heroCell, bool buyed = false)
+	public void SetupHero(SpriteRenderer player, HeroCell heroCell, bool bought = false)
 	{
 		isBlocked = false;
 		heroCell.cell.sprite = sprite;
 		heroCell.isFree = false;
-		if (!buyed)
+		if (!bought)
 			ScoreCounter.instance.Buy(cost);
 	}
 	public void SetSpriteToHero(SpriteRenderer player)
@@ -45,7 +45,7 @@ public class HeroController : MonoBehaviour
 	public SpriteRenderer player;
 	public GameObject button;
 
-	private HeroCell _cellCashe;
+	private HeroCell _cellCache;
 
 	private bool fromUnlock;
 
@@ -57,17 +57,16 @@ public class HeroController : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		var heroSaved = from x in heroes select x.id;
-		foreach (var heroId in heroSaved.ToList())
+		var heroIds = from x in heroes select x.id;
+		foreach (var heroId in heroIds)
 		{
-			var cell = string.Format(HERO_ID, heroId);
+			var key = string.Format(HERO_ID, heroId);
 			{
-				if (PlayerPrefs.HasKey(cell))
+				if (PlayerPrefs.HasKey(key))
 				{
-					int heroK = heroes[heroId].id;
-					var cllll = cells.FirstOrDefault(r => r.isFree && r.id == PlayerPrefs.GetInt(cell));
-					cllll.heroId = heroK;
-					heroes[heroId].SetupHero(player, cllll, true);
+					var heroCell = cells.FirstOrDefault(r => r.isFree && r.id == PlayerPrefs.GetInt(key));
+					heroCell.heroId = heroes[heroId].id;
+					heroes[heroId].SetupHero(player, heroCell, true);
 				}
 			}
 		}
@@ -83,21 +82,21 @@ public class HeroController : MonoBehaviour
 	{
 		Debug.Log("==========================================");
 
-		var heroesForUbclock = heroes.Where(r => r.isBlocked && r.cost <= ScoreCounter.instance.Coins).ToList();
+		var heroesForUnblock = heroes.Where(r => r.isBlocked && r.cost <= ScoreCounter.instance.Coins).ToList();
 
-		if (heroesForUbclock.Count == 0)
+		if (heroesForUnblock.Count == 0)
 		{
 			return;
 		}
 
-		int random = UnityEngine.Random.Range(0, 1000) % heroesForUbclock.Count;
+		int random = UnityEngine.Random.Range(0, 1000) % heroesForUnblock.Count;
 		var cell = cells.FirstOrDefault(r => r.isFree);
 
-		cell.heroId = heroesForUbclock[random].id;
-		_cellCashe = cell;
+		cell.heroId = heroesForUnblock[random].id;
+		_cellCache = cell;
 		fromUnlock = true;
-		heroesForUbclock[random].SetupHero(player, cell, false);
-		PlayerPrefs.SetInt(string.Format(HERO_ID, heroesForUbclock[random].id), cell.id);
+		heroesForUnblock[random].SetupHero(player, cell, false);
+		PlayerPrefs.SetInt(string.Format(HERO_ID, heroesForUnblock[random].id), cell.id);
 		SoundController.instance.PlayHeroUnlocked();
 		SelectHero(heroes.IndexOf(heroes.LastOrDefault(h=>!h.isBlocked)));
 		button.transform.parent.gameObject.SetActive(false);
@@ -110,9 +109,9 @@ public class HeroController : MonoBehaviour
 		ScrollControl.instance.fromHeroClick = true;
 		if (fromUnlock)
 		{
-			ScrollControl.instance.GoTo(_cellCashe);
-			PlayerPrefs.SetInt("LHero", _cellCashe.id);
-			Debug.LogError("From unlock! :: " + _cellCashe.id);
+			ScrollControl.instance.GoTo(_cellCache);
+			PlayerPrefs.SetInt("LHero", _cellCache.id);
+			Debug.LogError("From unlock! :: " + _cellCache.id);
 			fromUnlock = false;
 		}
 		else

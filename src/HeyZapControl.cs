@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class HeyZapControl : MonoBehaviour 
 {
-    private static Action onShowInterestitialAd;
+    private static Action onShowInterstitialAd;
     public static Action onShowVideoAd;
     
     public static Action<bool> onShowBanner;
@@ -19,7 +19,7 @@ public class HeyZapControl : MonoBehaviour
     public GameObject videoUnderlay;
 
     public int videoAdAmount;
-    private bool isNeedInterestitial = false;
+    private bool isNeedInterstitial = false;
 
     public GameObject[] _gameObject;
     
@@ -30,7 +30,7 @@ public class HeyZapControl : MonoBehaviour
         instance = this;
         onShowVideoAd += ShowVideoAd;
 
-        //If buyed RemoveAds, buttons will moved and inactive 'Remove Ads Button'
+        //If bought RemoveAds, buttons will moved and inactive 'Remove Ads Button'
         if (PlayerPrefs.GetString("com.daddy.RemoveAd_6") == "open")
         {
             _GroupLayerButton();
@@ -46,13 +46,13 @@ public class HeyZapControl : MonoBehaviour
         
         // Interstitial ads play only when the counter is back at 0 and at least one earlier call
         // has happened.
-        if (isNeedInterestitial && videoAdAmount == 0)
+        if (isNeedInterstitial && videoAdAmount == 0)
         {
-            onShowInterestitialAd?.Invoke();
+            onShowInterstitialAd?.Invoke();
         }
 
         videoAdAmount += 1;
-        isNeedInterestitial = true;
+        isNeedInterstitial = true;
             
         // On the fifth call the counter resets and the game-over animation is delayed 1 s so it
         // plays after the button appears.

@@ -5,17 +5,17 @@ public class TweenAlpha : MonoBehaviour
 {
 	public float duration = 1f;
 	
-	Image _imageCashe;
+	Image _imageCache;
 
 
 	void Start ()
 	{
-		_imageCashe = GetComponent<Image>();
+		_imageCache = GetComponent<Image>();
 	}
 	
 	public void TweenRestart()
 	{
-		_imageCashe.enabled = false;
+		_imageCache.enabled = false;
 	}
 	
 	public void Tween()
@@ -23,9 +23,9 @@ public class TweenAlpha : MonoBehaviour
 		SoundController.instance.PlayScreenSpash();
 		// Color channels run from 0 to 1, so these values are clamped to opaque white.
 		// CrossFadeColor then fades the renderer's alpha, set back to 1 here, to 0.
-		_imageCashe.color = new Color(255f, 255f, 255f, 255f);
-		_imageCashe.enabled = true;
-		_imageCashe.canvasRenderer.SetAlpha(1f);
-		_imageCashe.CrossFadeColor(new Color(_imageCashe.color.r, _imageCashe.color.g, _imageCashe.color.b, 0f), duration, true, true);
+		_imageCache.color = new Color(255f, 255f, 255f, 255f);
+		_imageCache.enabled = true;
+		_imageCache.canvasRenderer.SetAlpha(1f);
+		_imageCache.CrossFadeColor(new Color(_imageCache.color.r, _imageCache.color.g, _imageCache.color.b, 0f), duration, true, true);
 	}
 }
