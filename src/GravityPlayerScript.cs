@@ -22,7 +22,7 @@ public class GravityPlayerScript : MonoBehaviour
     }
     void Awake()
     {
-        this.state = GravityPlayerScript.PlayerState.Grounded;
+        this.state = PlayerState.Grounded;
         regularGravityScale = rb2d.gravityScale;
         GravityChanger.instance.OnGravityChangeTrigger += ResetIncreaseSpeed;
         // The camera offset is taken once, so the x checks below compare the player to where it
@@ -112,7 +112,7 @@ public class GravityPlayerScript : MonoBehaviour
             
             if (state == PlayerState.Rising)
             {
-                // for bug with fprward motion
+                // for bug with forward motion
                     state = PlayerState.Grounded; 
             }
             else

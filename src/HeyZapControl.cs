@@ -99,10 +99,10 @@ public class HeyZapControl : MonoBehaviour
     /// </summary>
     public void _GroupLayerButton()
     {
-        _gameObject[1].gameObject.SetActive(false);
-        _gameObject[0].gameObject.transform.localPosition = new Vector3(-200f,_gameObject[0].gameObject.transform.localPosition.y, 0f);
-        _gameObject[2].gameObject.transform.localPosition = new Vector3(0f,_gameObject[2].gameObject.transform.localPosition.y, 0f);
-        _gameObject[3].gameObject.transform.localPosition = new Vector3(200f, _gameObject[3].gameObject.transform.localPosition.y, 0f);
+        _gameObject[1].SetActive(false);
+        _gameObject[0].transform.localPosition = new Vector3(-200f,_gameObject[0].transform.localPosition.y, 0f);
+        _gameObject[2].transform.localPosition = new Vector3(0f,_gameObject[2].transform.localPosition.y, 0f);
+        _gameObject[3].transform.localPosition = new Vector3(200f, _gameObject[3].transform.localPosition.y, 0f);
     }
 
     /// <summary>

@@ -34,10 +34,10 @@ public class SceneManager : MonoBehaviour
         // Assets are cached here so that LoadBlocks and SpawnScene index the dictionary rather
         // than calling Resources.Load during play. A duplicated Beginning world in worldSettings
         // would add its first blocks twice and throw.
-        SerializedFiles();
+        CacheAssets();
     }
 
-    private void SerializedFiles()
+    private void CacheAssets()
     {
         for (int c = 0; c < worldSettings.Count; c++)
         {
@@ -271,8 +271,8 @@ public class SceneManager : MonoBehaviour
         return FindDisabledScene();
     }
 
-    private string convertToString(World eff)
+    private string convertToString(World world)
     {
-        return Enum.GetName(eff.GetType(), eff);
+        return Enum.GetName(world.GetType(), world);
     }
 }

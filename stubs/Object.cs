@@ -36,7 +36,6 @@ namespace UnityEngine
         internal bool self = true;
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => !destroyed && self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool active => activeInHierarchy;
