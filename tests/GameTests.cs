@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs, each driven through the host's scene as a player would.</summary>
+/// <summary>The game's features, each driven through the host's scene as a player would.</summary>
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
